@@ -52,7 +52,7 @@ public class TileHandler : MonoBehaviour
         int i2 = 0;
         // Instantiate the sprite
         string[] allToSpawn = combinations[randomCombo].Split(',');
-        foreach (GameObject g in buttons)
+        foreach (GameObject g in new List<GameObject>(buttons))
         {
             var thisButton = Instantiate(Resources.Load("Tiles/Icon Button " + allToSpawn[i2], typeof(GameObject))) as GameObject;
             thisButton.transform.SetParent(transform, false);

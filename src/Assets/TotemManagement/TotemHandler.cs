@@ -41,7 +41,7 @@ public class TotemHandler : MonoBehaviour
        randomCombo = Random.Range(0, combinations.Count);
         // Instantiate the sprite
         string[] allToSpawn = combinations[randomCombo].Split(',');
-        foreach (GameObject g in totems)
+        foreach (GameObject g in new List<GameObject>(totems))
         {
             var thisTotem = Instantiate(Resources.Load("Totem" + allToSpawn[i2], typeof(GameObject))) as GameObject;
             thisTotem.transform.SetParent(transform, false);
