@@ -20,6 +20,8 @@ public class JobTests
 
     string[] Shown(int line) => shown[line].Split(": ")[1].Split(", ");
 
+    string Tune() => ShrineHandler.combinations[int.Parse(shown[0][^1..])];
+
     int Count(string text) => output.ToString().Split(text).Length - 1;
 
     [Fact]
@@ -60,7 +62,7 @@ public class JobTests
     [Fact]
     public void ShrineOpensForTheShownTune()
     {
-        var tune = ShrineHandler.combinations[int.Parse(shown[0][^1..])];
+        var tune = Tune();
         foreach (char note in tune) Program.Do("click Note " + note);
         Assert.Equal("glow", Find("Note " + tune[3]).GetComponent<Renderer>().material.name);
         Assert.Contains("Shrine Door open", Program.Do("wait 1"));
@@ -72,7 +74,7 @@ public class JobTests
     [Fact]
     public void OnlyTheLastFourNotesCount()
     {
-        var tune = ShrineHandler.combinations[int.Parse(shown[0][^1..])];
+        var tune = Tune();
         foreach (char note in "MMMM" + tune.Substring(0, 3)) Assert.Contains("Shrine Door shut", Program.Do("click Note " + note));
         Assert.Contains("Shrine Door open", Program.Do("click Note " + tune[3]));
     }
@@ -124,14 +126,15 @@ public class JobTests
     [Fact]
     public void TotemTurnsAQuarterAtATimeAndTheTileChecksOncePerCooldown()
     {
-        var totem = Find(Shown(2)[0]).GetComponent<Totem>();
+        var bottom = Shown(2)[0];
+        var totem = Find(bottom).GetComponent<Totem>();
         Program.Do("wait 0");
         totem.Turn();
         totem.Turn();
         Program.Do("wait 1");
         Assert.Equal(1, Count("TURN DENIED."));
         Assert.Equal(90, totem.rotate);
-        for (int turn = 0; turn < 3; turn++) Program.Do("click " + Shown(2)[0]);
+        for (int turn = 0; turn < 3; turn++) Program.Do("click " + bottom);
         Assert.Equal(0, totem.rotate);
 
         Program.Do("walk Totem Tile");
