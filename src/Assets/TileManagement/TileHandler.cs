@@ -49,22 +49,22 @@ public class TileHandler : MonoBehaviour
 
         randomCombo = Random.Range(0, combinations.Count);
 
-        int i2 = 0;
+        int i = 0;
         // Instantiate the sprite
         string[] allToSpawn = combinations[randomCombo].Split(',');
         foreach (GameObject g in new List<GameObject>(buttons))
         {
-            var thisButton = Instantiate(Resources.Load("Tiles/Icon Button " + allToSpawn[i2], typeof(GameObject))) as GameObject;
+            var thisButton = Instantiate(Resources.Load("Tiles/Icon Button " + allToSpawn[i], typeof(GameObject))) as GameObject;
             thisButton.transform.SetParent(transform, false);
-            thisButton.transform.position = buttons[i2].transform.position;
-            thisButton.transform.rotation = buttons[i2].transform.rotation;
+            thisButton.transform.position = buttons[i].transform.position;
+            thisButton.transform.rotation = buttons[i].transform.rotation;
 
             thisButton.GetComponent<Tile>().handler = this;
 
-            Destroy(buttons[i2]);
+            Destroy(buttons[i]);
 
-            buttons[i2] = thisButton;
-            i2++;
+            buttons[i] = thisButton;
+            i++;
         }
     }
 
@@ -77,13 +77,13 @@ public class TileHandler : MonoBehaviour
 
             string[] allToSpawn = combinationSolutions[randomCombo].Split(',');
 
-            int i3 = 0;
+            int i = 0;
             foreach (GameObject g in buttons)
             {
                 var thisTile = g.GetComponent<Tile>();
 
                 bool isOn = true;
-                if (allToSpawn[i3].Equals("N"))
+                if (allToSpawn[i].Equals("N"))
                 {
                     isOn = false;
                 }
@@ -92,7 +92,7 @@ public class TileHandler : MonoBehaviour
                 {
                     won = false;
                 }
-                i3++;
+                i++;
             }
 
             if (won)

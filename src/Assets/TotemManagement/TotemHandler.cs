@@ -37,21 +37,21 @@ public class TotemHandler : MonoBehaviour
 
         audio = GetComponent<AudioSource>();
 
-       int i2 = 0;
+       int i = 0;
        randomCombo = Random.Range(0, combinations.Count);
         // Instantiate the sprite
         string[] allToSpawn = combinations[randomCombo].Split(',');
         foreach (GameObject g in new List<GameObject>(totems))
         {
-            var thisTotem = Instantiate(Resources.Load("Totem" + allToSpawn[i2], typeof(GameObject))) as GameObject;
+            var thisTotem = Instantiate(Resources.Load("Totem" + allToSpawn[i], typeof(GameObject))) as GameObject;
             thisTotem.transform.SetParent(transform, false);
-            thisTotem.transform.position = totems[i2].transform.position;
-            thisTotem.transform.rotation = totems[i2].transform.rotation;
+            thisTotem.transform.position = totems[i].transform.position;
+            thisTotem.transform.rotation = totems[i].transform.rotation;
 
-            Destroy(totems[i2]);
+            Destroy(totems[i]);
 
-            totems[i2] = thisTotem;
-            i2++;
+            totems[i] = thisTotem;
+            i++;
         }
     }
 
