@@ -75,7 +75,7 @@ public class TileHandler : MonoBehaviour
         {
             bool won = true;
 
-            string[] allToSpawn = combinationSolutions[randomCombo].Split(',');
+            string[] solution = combinationSolutions[randomCombo].Split(',');
 
             int i = 0;
             foreach (GameObject g in buttons)
@@ -83,7 +83,7 @@ public class TileHandler : MonoBehaviour
                 var thisTile = g.GetComponent<Tile>();
 
                 bool isOn = true;
-                if (allToSpawn[i].Equals("N"))
+                if (solution[i].Equals("N"))
                 {
                     isOn = false;
                 }
